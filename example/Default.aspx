@@ -1,0 +1,2 @@
+<%@ Page Language="C#" %>
+<% Log.Txt.add(Request["msg"]); %>
