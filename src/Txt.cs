@@ -28,7 +28,7 @@ namespace Log
                     {
                         // UrlReferrer is null when the request has no referrer, so the exception
                         // skips both URLs and logs the bare message.
-                        logInfo = logInfo + "\nURL:" + HttpContext.Current.Request.RawUrl.ToString()
+                        logInfo = logInfo + "\nURL:" + HttpContext.Current.Request.RawUrl
                                  + "\nURL2" + HttpContext.Current.Request.UrlReferrer.ToString();
 
                     }
