@@ -10,13 +10,15 @@ namespace Log
     /// </summary>
     public class Txt
     {
-
+        static readonly Object locker = new Object();
 
         public static void add(String logInfo)
         {
             string logName = DateTime.Now.ToString("yyyyMMdd") + ".txt";
             logName = "/Logs/" + logName;
             StreamWriter sw;
+            // One writer at a time, so a day's first entries don't truncate each other and appends don't collide.
+            lock (locker)
             try
             {
                 // Only appends to an existing file add the request URLs; a day's first entry never

@@ -17,11 +17,12 @@ namespace Tests
                 File.Copy(Path.Combine(built, file), Path.Combine(dir, "bin", file));
             }
             Example.Site site = Example.Site.Open(dir);
-            site.Get("first", "http://localhost/x");
+            System.Threading.Tasks.Parallel.For(0, 20, i => site.Get("first", "http://localhost/x"));
             site.Get("second", "http://localhost/x");
             site.Get("third", null);
             String time = @"\d{4}-\d\d-\d\d \d\d:\d\d:\d\d";
-            Assert.Matches("^" + time + @"\[first\]\n" + time + @"\[second\nURL:/Default\.aspx\?msg=second\nURL2http://localhost/x\]\n"
+            Assert.Matches("^" + time + @"\[first\]\n(" + time + @"\[first\nURL:/Default\.aspx\?msg=first\nURL2http://localhost/x\]\n){19}"
+                           + time + @"\[second\nURL:/Default\.aspx\?msg=second\nURL2http://localhost/x\]\n"
                            + time + @"\[third\]\n\z", File.ReadAllText(Path.Combine(dir, "Logs", DateTime.Now.ToString("yyyyMMdd") + ".txt")));
         }
 
